@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using GeneXus.Mail;
 using GeneXus.Utils;
 using System.Net.Mail;
@@ -627,6 +628,142 @@ namespace GeneXus.Programs {
 		[ObjectCollection(ItemType=typeof( string ))]
 		private IGxCollection AV10asunto ;
 		private SdtWSAltaMensaje AV54wsaltamensaje ;
+	}
+
+	public class acontrolesdiariosws__default : DataStoreHelperBase, IDataStoreHelper
+	{
+		public ICursor[] getCursors( )
+		{
+			cursorDefinitions();
+			return new Cursor[] {
+			 new ForEachCursor(def[0])
+			,new ForEachCursor(def[1])
+			,new ForEachCursor(def[2])
+			,new ForEachCursor(def[3])
+			,new ForEachCursor(def[4])
+			,new ForEachCursor(def[5])
+			,new ForEachCursor(def[6])
+			};
+		}
+
+		private static CursorDef[] def;
+		private void cursorDefinitions( )
+		{
+			// The static definitions are built once and shared by every instance.
+			if ( def == null )
+			{
+				Object[] prmP00BB2;
+				 prmP00BB2 = new Object[] {
+				};
+				Object[] prmP00BB3;
+				 prmP00BB3 = new Object[] {
+				new Object[] {"@EmpresaId",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@Gx_date",SqlDbType.DateTime,8,0}
+				};
+				Object[] prmP00BB4;
+				 prmP00BB4 = new Object[] {
+				new Object[] {"@EmpresaId",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@Gx_date",SqlDbType.DateTime,8,0}
+				};
+				Object[] prmP00BB5;
+				 prmP00BB5 = new Object[] {
+				new Object[] {"@EmpresaId",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@AV59FECABFechaResumen",SqlDbType.DateTime,8,0}
+				};
+				Object[] prmP00BB6;
+				 prmP00BB6 = new Object[] {
+				new Object[] {"@EmpresaId",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@Gx_date",SqlDbType.DateTime,8,0}
+				};
+				Object[] prmP00BB7;
+				 prmP00BB7 = new Object[] {
+				new Object[] {"@EmpresaId",SqlDbType.Decimal,18,0} ,
+				new Object[] {"@Gx_date",SqlDbType.DateTime,8,0}
+				};
+				Object[] prmP00BB8;
+				 prmP00BB8 = new Object[] {
+				new Object[] {"@Gx_date",SqlDbType.DateTime,8,0}
+				};
+				def= new CursorDef[] {
+					new CursorDef("P00BB2", "SELECT [EmpresaId], [EmpresaRUC], [EmpresaRazonSocial], [Activo] FROM [Empresa] WITH (NOLOCK) ORDER BY [EmpresaId] ",true, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this,prmP00BB2,100, 0,false, false )
+					,new CursorDef("P00BB3", "SELECT TOP 1 [EmpresaId], [CertificadoActivo], [CertificadoEmpresa], [CertificadoFechaFin], [CertificadoThumbPrint], [CertificadoSubject] FROM [Certificado] WITH (NOLOCK) WHERE ([EmpresaId] = @EmpresaId) AND ([CertificadoActivo] = 1) AND ([CertificadoFechaFin] < @Gx_date) ORDER BY [EmpresaId] ",false, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this,prmP00BB3,1, 0,true, false )
+					,new CursorDef("P00BB4", "SELECT TOP 1 [EmpresaId], [CertificadoActivo], [CertificadoEmpresa], [CertificadoFechaFin], [CertificadoThumbPrint], [CertificadoSubject] FROM [Certificado] WITH (NOLOCK) WHERE ([EmpresaId] = @EmpresaId) AND ([CertificadoActivo] = 1) AND ([CertificadoFechaFin] >= @Gx_date) AND ([CertificadoFechaFin] <= DATEADD(day, 30, @Gx_date)) ORDER BY [EmpresaId] ",false, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this,prmP00BB4,1, 0,true, false )
+					,new CursorDef("P00BB5", "SELECT [EmpresaId], [FECabEstadoFactura], [FEFacturaEsExterna], [FECabFechaResumen], [FECabId], [FEFechaAlta] FROM [FECab] WITH (NOLOCK) WHERE ([EmpresaId] = @EmpresaId) AND ([FECabEstadoFactura] = 'BE') AND ([FECabFechaResumen] >= @AV59FECABFechaResumen) ORDER BY [EmpresaId], [FEFechaAlta], [FECabId] ",false, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this,prmP00BB5,100, 0,false, false )
+					,new CursorDef("P00BB6", "SELECT TOP 1 [EmpresaId], [MailMensajeEntradaSalida], [MailMensajeFechaHoraEnvio], [MailMensajeId] FROM [MailMensaje] WITH (NOLOCK) WHERE ([EmpresaId] = @EmpresaId) AND ([MailMensajeEntradaSalida] = 'S') AND ([MailMensajeFechaHoraEnvio] >= DATEADD(month, -1, @Gx_date)) ORDER BY [MailMensajeId] ",false, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this,prmP00BB6,1, 0,true, false )
+					,new CursorDef("P00BB7", "SELECT TOP 1 [EmpresaId], [MailMensajeEntradaSalida], [MailMensajeFechaHoraRecepcion], [MailMensajeId] FROM [MailMensaje] WITH (NOLOCK) WHERE ([EmpresaId] = @EmpresaId) AND ([MailMensajeEntradaSalida] = 'E') AND ([MailMensajeFechaHoraRecepcion] >= DATEADD(month, -1, @Gx_date)) ORDER BY [MailMensajeId] ",false, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this,prmP00BB7,1, 0,true, false )
+					,new CursorDef("P00BB8", "SELECT TOP 1 [CotizacionFecha], [CotizacionMoneda] FROM [Cotizacion] WITH (NOLOCK) WHERE [CotizacionFecha] >= DATEADD(day, -5, @Gx_date) ORDER BY [CotizacionFecha], [CotizacionMoneda] ",false, GxErrorMask.GX_NOMASK | GxErrorMask.GX_MASKLOOPLOCK, false, this,prmP00BB8,1, 0,true, false )
+				};
+			}
+		}
+
+		public void getResults( int cursor ,
+		                        IFieldGetter rslt ,
+		                        Object[] buf )
+		{
+			switch ( cursor )
+			{
+				case 0 :
+					((long[]) buf[0])[0] = rslt.getLong(1);
+					((long[]) buf[1])[0] = rslt.getLong(2);
+					((string[]) buf[2])[0] = rslt.getVarchar(3);
+					((string[]) buf[3])[0] = rslt.getString(4, 1);
+					((bool[]) buf[4])[0] = rslt.wasNull(4);
+					return;
+				case 1 :
+				case 2 :
+					((long[]) buf[0])[0] = rslt.getLong(1);
+					((short[]) buf[1])[0] = rslt.getShort(2);
+					((short[]) buf[2])[0] = rslt.getShort(3);
+					((bool[]) buf[3])[0] = rslt.wasNull(3);
+					((DateTime[]) buf[4])[0] = rslt.getGXDate(4);
+					((string[]) buf[5])[0] = rslt.getVarchar(5);
+					((string[]) buf[6])[0] = rslt.getVarchar(6);
+					return;
+				case 3 :
+					((long[]) buf[0])[0] = rslt.getLong(1);
+					((string[]) buf[1])[0] = rslt.getString(2, 2);
+					((bool[]) buf[2])[0] = rslt.wasNull(2);
+					((short[]) buf[3])[0] = rslt.getShort(3);
+					((bool[]) buf[4])[0] = rslt.wasNull(3);
+					((DateTime[]) buf[5])[0] = rslt.getGXDate(4);
+					((bool[]) buf[6])[0] = rslt.wasNull(4);
+					((long[]) buf[7])[0] = rslt.getLong(5);
+					((DateTime[]) buf[8])[0] = rslt.getGXDate(6);
+					return;
+				case 4 :
+				case 5 :
+					((long[]) buf[0])[0] = rslt.getLong(1);
+					((string[]) buf[1])[0] = rslt.getString(2, 1);
+					((DateTime[]) buf[2])[0] = rslt.getGXDateTime(3);
+					((long[]) buf[3])[0] = rslt.getLong(4);
+					return;
+				case 6 :
+					((DateTime[]) buf[0])[0] = rslt.getGXDate(1);
+					((string[]) buf[1])[0] = rslt.getString(2, 3);
+					return;
+			}
+		}
+
+		public void setParameters( int cursor ,
+		                           IFieldSetter stmt ,
+		                           Object[] parms )
+		{
+			switch ( cursor )
+			{
+				case 1 :
+				case 2 :
+				case 3 :
+				case 4 :
+				case 5 :
+					stmt.SetParameter(1, (long)parms[0]);
+					stmt.SetParameter(2, (DateTime)parms[1]);
+					return;
+				case 6 :
+					stmt.SetParameter(1, (DateTime)parms[0]);
+					return;
+			}
+		}
+
 	}
 
 }

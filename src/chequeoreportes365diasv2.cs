@@ -76,10 +76,10 @@ public class chequeoreportes365diasv2 : GXProcedure {
 		}
 		catch(Exception e)
 		{
-			// The error is logged before it is rethrown. On a thread pool thread the rethrow is
-			// unhandled.
+			// The error is logged and not rethrown: on a thread pool thread nothing would catch it
+			// and the whole process would end.
 			GXUtil.SaveToEventLog("Design", e);
-			throw e;
+			Console.WriteLine(e.ToString());
 		}
 	}
 
