@@ -29,11 +29,13 @@ public sealed class Escenario : IDisposable
       File.WriteAllText(Config, "<configuration><appSettings><add key='Connection-Default-Datasource' value='" + Path.Combine(Carpeta, "controles.db") + "'/>"
          + "<add key='WSAltaMensaje-Location' value='" + url + "'/></appSettings></configuration>");
       GeneXus.Configuration.Config.ConfigFileName = Config;
-      string raiz = AppContext.BaseDirectory;
-      while (conTablas && !File.Exists(Path.Combine(raiz, "db", "schema.sql")))
-         raiz = Path.GetDirectoryName(raiz);
       if (conTablas)
+      {
+         string raiz = AppContext.BaseDirectory;
+         while (!File.Exists(Path.Combine(raiz, "db", "schema.sql")))
+            raiz = Path.GetDirectoryName(raiz);
          Sql(File.ReadAllText(Path.Combine(raiz, "db", "schema.sql")));
+      }
    }
 
    public string Config => Path.Combine(Carpeta, "client.exe.config");

@@ -96,18 +96,16 @@ namespace GeneXus.Data.NTier
       public ForEachCursor(CursorDef def) : base(def) { }
    }
 
-   // Only the name, the SQL and the parameter list are used under the stand-in.
+   // Only the SQL and the parameter list are used under the stand-in.
    public class CursorDef
    {
       public CursorDef(string name, string stmt, bool generic, int errMask, bool hold, IDataStoreHelper helper,
          Object[] parmBinds, int blockSize, int timeout, bool forFirst, bool cached)
       {
-         Name = name;
          Stmt = stmt;
          ParmBinds = parmBinds;
       }
 
-      public string Name { get; }
       public string Stmt { get; }
       public Object[] ParmBinds { get; }
    }

@@ -13,7 +13,7 @@ namespace GeneXus.Utils
    {
       // The number right-aligned in len characters with dec decimals: Str(7, 4, 0) is "   7".
       public static string Str(decimal value, int len, int dec) =>
-         Math.Round(value, dec).ToString("F" + dec, CultureInfo.InvariantCulture).PadLeft(len);
+         value.ToString("F" + dec, CultureInfo.InvariantCulture).PadLeft(len);
 
       public static string Trim(string text) => text.Trim();
 
