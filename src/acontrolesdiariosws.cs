@@ -1,10 +1,7 @@
 using System;
 using System.Data;
-using GeneXus.Mail;
 using GeneXus.Utils;
-using System.Net.Mail;
 using GeneXus.Procedure;
-using GeneXus.XML;
 using GeneXus.Application;
 using GeneXus.Data;
 using GeneXus.Data.NTier;

@@ -75,8 +75,3 @@ namespace GeneXus.Procedure
       protected void exitApplication() { }
    }
 }
-
-// Named only by the project's using directives; a namespace is seen from another assembly only when it holds a type.
-namespace GeneXus.Mail { internal static class NamedByUsing { } }
-
-namespace GeneXus.XML { internal static class NamedByUsing { } }

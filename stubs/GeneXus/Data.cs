@@ -54,11 +54,6 @@ namespace GeneXus.Data
    }
 }
 
-// Named only by the project's using directives (see GeneXus.Mail).
-namespace GeneXus.Data.ADO { internal static class NamedByUsing { } }
-
-namespace GeneXus.Data.NTier.ADO { internal static class NamedByUsing { } }
-
 namespace GeneXus.Data.NTier
 {
    public static class DataStoreUtil
