@@ -128,7 +128,7 @@ namespace GeneXus.Programs {
 					A170EmpresaRazonSocial = P00BB2_A170EmpresaRazonSocial[0];
 					A553Activo = P00BB2_A553Activo[0];
 					n553Activo = P00BB2_n553Activo[0];
-					Console.WriteLine("En empresa " + StringUtil.Str( (decimal)(A169EmpresaRUC), 12, 0));
+					Console.WriteLine("En empresa " + StringUtil.Str( A169EmpresaRUC, 12, 0));
 					// S11145 reads the company RUC, name and Activo from these copies, not from
 					// the cursor fields.
 					AV61EmpresaRUC = A169EmpresaRUC;
@@ -148,7 +148,7 @@ namespace GeneXus.Programs {
 					AV35varcharControl = "";
 					AV26mensaje.Clear();
 					AV60haymensaje = false;
-					Console.WriteLine("Buscando certificados " + StringUtil.Str( (decimal)(A1EmpresaId), 18, 0));
+					Console.WriteLine("Buscando certificados " + StringUtil.Str( A1EmpresaId, 18, 0));
 					/* Using cursor P00BB3 */
 					pr_default.execute(1, new Object[] {A1EmpresaId, Gx_date});
 					while ( (pr_default.getStatus(1) != 101) )
@@ -216,8 +216,8 @@ namespace GeneXus.Programs {
 						n104FECabFechaResumen = P00BB5_n104FECabFechaResumen[0];
 						A3FECabId = P00BB5_A3FECabId[0];
 						A2FEFechaAlta = P00BB5_A2FEFechaAlta[0];
-						Console.WriteLine("Comprobante rechazado empresaid : " + StringUtil.Str( (decimal)(A1EmpresaId), 18, 0) + " FECABID : " + StringUtil.Str( (decimal)(A3FECabId), 15, 0));
-						AV26mensaje.Add("FACTURA CON FECABID =  : " + StringUtil.Trim( StringUtil.Str( (decimal)(A3FECabId), 15, 0)) + " DGI RECHAZO COMPROBANTE ", 0);
+						Console.WriteLine("Comprobante rechazado empresaid : " + StringUtil.Str( A1EmpresaId, 18, 0) + " FECABID : " + StringUtil.Str( A3FECabId, 15, 0));
+						AV26mensaje.Add("FACTURA CON FECABID =  : " + StringUtil.Trim( StringUtil.Str( A3FECabId, 15, 0)) + " DGI RECHAZO COMPROBANTE ", 0);
 						AV60haymensaje = true;
 						pr_default.readNext(3);
 					}
@@ -385,12 +385,12 @@ namespace GeneXus.Programs {
 						// short, so it covers at most 32767 items.
 						while ( AV24i <= AV26mensaje.Count )
 						{
-							AV27mensajeConcatenado = AV27mensajeConcatenado + ((string)AV26mensaje.Item((int)(AV24i))) + StringUtil.NewLine( );
+							AV27mensajeConcatenado = AV27mensajeConcatenado + AV26mensaje.Item(AV24i) + StringUtil.NewLine( );
 							AV24i = (short)(AV24i+1);
 						}
 					}
 				}
-				Console.WriteLine("Termino de concatenar mensajes para empresa id " + StringUtil.Str( (decimal)(A1EmpresaId), 18, 0));
+				Console.WriteLine("Termino de concatenar mensajes para empresa id " + StringUtil.Str( A1EmpresaId, 18, 0));
 				GXt_char2 = AV48EmpresaRUT;
 				// The RUC is converted to text by numerica12string before sending. The provider id
 				// comes from the "IDEmpresaProv" parameter on every call.
@@ -399,7 +399,7 @@ namespace GeneXus.Programs {
 				GXt_char2 = AV49empresaProveedora;
 				new GeneXus.Programs.prcgetparm(context ).execute(  "IDEmpresaProv", out  GXt_char2) ;
 				AV49empresaProveedora = GXt_char2;
-				Console.WriteLine("Termino de concatenar mensajes para empresa rut " + StringUtil.Str( (decimal)(AV61EmpresaRUC), 12, 0));
+				Console.WriteLine("Termino de concatenar mensajes para empresa rut " + StringUtil.Str( AV61EmpresaRUC, 12, 0));
 				// The notice date is today with the time cut to midnight.
 				GXt_dtime1 = DateTimeUtil.ResetTime( Gx_date ) ;
 				AV54wsaltamensaje.execute(  AV48EmpresaRUT,  AV62EmpresaRazonSocial,  AV49empresaProveedora,  GXt_dtime1,  AV27mensajeConcatenado,  AV63Activo,  AV53mensajeTipo);
@@ -482,12 +482,12 @@ namespace GeneXus.Programs {
 			P00BB6_A285MailMensajeFechaHoraEnvio = new DateTime[] {DateTime.MinValue} ;
 			P00BB6_A282MailMensajeId = new long[1] ;
 			A287MailMensajeEntradaSalida = "";
-			A285MailMensajeFechaHoraEnvio = (DateTime)(DateTime.MinValue);
+			A285MailMensajeFechaHoraEnvio = DateTime.MinValue;
 			P00BB7_A1EmpresaId = new long[1] ;
 			P00BB7_A287MailMensajeEntradaSalida = new string[] {""} ;
 			P00BB7_A286MailMensajeFechaHoraRecepcion = new DateTime[] {DateTime.MinValue} ;
 			P00BB7_A282MailMensajeId = new long[1] ;
-			A286MailMensajeFechaHoraRecepcion = (DateTime)(DateTime.MinValue);
+			A286MailMensajeFechaHoraRecepcion = DateTime.MinValue;
 			P00BB8_A416CotizacionFecha = new DateTime[] {DateTime.MinValue} ;
 			P00BB8_A415CotizacionMoneda = new string[] {""} ;
 			A416CotizacionFecha = DateTime.MinValue;

@@ -61,7 +61,7 @@ public class chequeoreportes365diasv2 : GXProcedure {
 		objchequeoreportes365diasv2.initialize();
 		// The queued copy runs on a thread pool thread. The out values below are taken from this
 		// instance, so the report text built by the worker is not returned here.
-		System.Threading.ThreadPool.QueueUserWorkItem( new System.Threading.WaitCallback( executePrivateCatch ), objchequeoreportes365diasv2 );
+		System.Threading.ThreadPool.QueueUserWorkItem( executePrivateCatch, objchequeoreportes365diasv2 );
 		aP0_EmpresaId=this.AV8EmpresaId;
 		aP1_VarcharControl=this.AV15VarcharControl;
 	}
@@ -102,7 +102,7 @@ public class chequeoreportes365diasv2 : GXProcedure {
 		AV11i = 3;
 		while ( AV11i <= 365 )
 		{
-			AV14resumenPendienteFecha = DateTimeUtil.DAdd( DateTimeUtil.ServerDate( context, "DEFAULT"), (-(AV11i)));
+			AV14resumenPendienteFecha = DateTimeUtil.DAdd( DateTimeUtil.ServerDate( context, "DEFAULT"), -AV11i);
 			new prcdebugfile(context ).execute(  AV21Pgmname,  "Voy a revisar reporte de fecha: "+context.localUtil.DToC( AV14resumenPendienteFecha, 2, "/")+"  comienzo facturacion: "+context.localUtil.DToC( AV16EmpresaComienzoFacturacion, 2, "/")) ;
 			// Two spaces mark "no history row found". Inside the loop a blank or null state
 			// becomes "PE", so two spaces survive only when the date has no row at all.

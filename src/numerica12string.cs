@@ -24,7 +24,7 @@ public class numerica12string : GXProcedure {
 	void executePrivate( )
 	{
 		// The RUT has 12 digits: a shorter number gets zeros on the left.
-		AV9String = StringUtil.PadL( StringUtil.Trim( StringUtil.Str( (decimal)(AV8Numero), 12, 0)), 12, "0");
+		AV9String = StringUtil.PadL( StringUtil.Trim( StringUtil.Str( AV8Numero, 12, 0)), 12, "0");
 		cleanup();
 	}
 
