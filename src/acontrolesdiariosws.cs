@@ -112,11 +112,10 @@ namespace GeneXus.Programs {
 			{
 				Console.WriteLine("controles diarios WS ");
 				AV59FECABFechaResumen = Gx_date ;
-				GXt_dtime1 = DateTimeUtil.ResetTime( AV59FECABFechaResumen ) ;
 				// 604800 seconds is 7 days. The cutoff is midnight today minus a week, so a run on
 				// the 10th uses the 3rd at 00:00 as the earliest summary date for rejected
 				// invoices.
-				AV59FECABFechaResumen = DateTimeUtil.ResetTime( DateTimeUtil.TAdd( GXt_dtime1, -604800)) ;
+				AV59FECABFechaResumen = DateTimeUtil.ResetTime( DateTimeUtil.TAdd( DateTimeUtil.ResetTime( AV59FECABFechaResumen ), -604800)) ;
 				/* Using cursor P00BB2 */
 				pr_default.execute(0);
 				// Outer loop over companies. Each pass runs all checks and sends their notices,
@@ -351,14 +350,9 @@ namespace GeneXus.Programs {
 					// or not any check found something.
 					AV27mensajeConcatenado = "";
 					AV53mensajeTipo = "FIN";
-					GXt_char2 = AV48EmpresaRUT;
-					new GeneXus.Programs.numerica12string(context ).execute(  A169EmpresaRUC, out  GXt_char2) ;
-					AV48EmpresaRUT = GXt_char2;
-					GXt_char2 = AV49empresaProveedora;
-					new GeneXus.Programs.prcgetparm(context ).execute(  "IDEmpresaProv", out  GXt_char2) ;
-					AV49empresaProveedora = GXt_char2;
-					GXt_dtime1 = DateTimeUtil.ResetTime( Gx_date ) ;
-					AV54wsaltamensaje.execute(  AV48EmpresaRUT,  A170EmpresaRazonSocial,  AV49empresaProveedora,  GXt_dtime1,  AV27mensajeConcatenado,  A553Activo,  AV53mensajeTipo);
+					new GeneXus.Programs.numerica12string(context ).execute(  A169EmpresaRUC, out  AV48EmpresaRUT) ;
+					new GeneXus.Programs.prcgetparm(context ).execute(  "IDEmpresaProv", out  AV49empresaProveedora) ;
+					AV54wsaltamensaje.execute(  AV48EmpresaRUT,  A170EmpresaRazonSocial,  AV49empresaProveedora,  DateTimeUtil.ResetTime( Gx_date ),  AV27mensajeConcatenado,  A553Activo,  AV53mensajeTipo);
 					pr_default.readNext(0);
 				}
 				pr_default.close(0);
@@ -391,18 +385,13 @@ namespace GeneXus.Programs {
 					}
 				}
 				Console.WriteLine("Termino de concatenar mensajes para empresa id " + StringUtil.Str( A1EmpresaId, 18, 0));
-				GXt_char2 = AV48EmpresaRUT;
 				// The RUC is converted to text by numerica12string before sending. The provider id
 				// comes from the "IDEmpresaProv" parameter on every call.
-				new GeneXus.Programs.numerica12string(context ).execute(  AV61EmpresaRUC, out  GXt_char2) ;
-				AV48EmpresaRUT = GXt_char2;
-				GXt_char2 = AV49empresaProveedora;
-				new GeneXus.Programs.prcgetparm(context ).execute(  "IDEmpresaProv", out  GXt_char2) ;
-				AV49empresaProveedora = GXt_char2;
+				new GeneXus.Programs.numerica12string(context ).execute(  AV61EmpresaRUC, out  AV48EmpresaRUT) ;
+				new GeneXus.Programs.prcgetparm(context ).execute(  "IDEmpresaProv", out  AV49empresaProveedora) ;
 				Console.WriteLine("Termino de concatenar mensajes para empresa rut " + StringUtil.Str( AV61EmpresaRUC, 12, 0));
 				// The notice date is today with the time cut to midnight.
-				GXt_dtime1 = DateTimeUtil.ResetTime( Gx_date ) ;
-				AV54wsaltamensaje.execute(  AV48EmpresaRUT,  AV62EmpresaRazonSocial,  AV49empresaProveedora,  GXt_dtime1,  AV27mensajeConcatenado,  AV63Activo,  AV53mensajeTipo);
+				AV54wsaltamensaje.execute(  AV48EmpresaRUT,  AV62EmpresaRazonSocial,  AV49empresaProveedora,  DateTimeUtil.ResetTime( Gx_date ),  AV27mensajeConcatenado,  AV63Activo,  AV53mensajeTipo);
 			}
 
 		/// <summary>
@@ -495,8 +484,6 @@ namespace GeneXus.Programs {
 			AV48EmpresaRUT = "";
 			AV49empresaProveedora = "";
 			AV54wsaltamensaje = new SdtWSAltaMensaje(context);
-			GXt_char2 = "";
-			GXt_dtime1 = DateTime.MinValue;
 			// The inner arrays are listed by cursor number, 0 to 6, matching the index given to
 			// pr_default.execute and the P00BBn_ reads in executePrivate.
 			pr_default = new DataStoreProvider(context, new acontrolesdiariosws__default(),
@@ -551,11 +538,9 @@ namespace GeneXus.Programs {
 		private string AV63Activo ;
 		private string A103FECabEstadoFactura ;
 		private string A287MailMensajeEntradaSalida ;
-		private string GXt_char2 ;
 		private DateTime A347CertificadoFechaFin ;
 		private DateTime A285MailMensajeFechaHoraEnvio ;
 		private DateTime A286MailMensajeFechaHoraRecepcion ;
-		private DateTime GXt_dtime1 ;
 		private DateTime AV59FECABFechaResumen ;
 		private DateTime Gx_date ;
 		private DateTime A104FECabFechaResumen ;
