@@ -137,15 +137,12 @@ namespace GeneXus.Programs {
 					// company.
 					AV26mensaje = new GxSimpleCollection();
 					AV10asunto = new GxSimpleCollection();
-					AV26mensaje.Clear();
-					AV10asunto.Clear();
 					AV24i = 0;
 					AV27mensajeConcatenado = "";
 					AV28MensajeDesde = 0;
 					AV29ParametroValor = "";
 					AV34unicoMail = 0;
 					AV35varcharControl = "";
-					AV26mensaje.Clear();
 					AV60haymensaje = false;
 					Console.WriteLine("Buscando certificados " + StringUtil.Str( A1EmpresaId, 18, 0));
 					/* Using cursor P00BB3 */
@@ -163,7 +160,7 @@ namespace GeneXus.Programs {
 						AV60haymensaje = true;
 						// Only the first matching certificate is reported. Cursors 1 and 2 each
 						// add at most one line, so the certificate notice has one or two lines.
-						if (true) break;
+						break;
 					}
 					pr_default.close(1);
 					/* Using cursor P00BB4 */
@@ -179,7 +176,7 @@ namespace GeneXus.Programs {
 						AV56CertificadoThumbPrint = A354CertificadoThumbPrint;
 						AV26mensaje.Add("VERIFIQUE VENCIMIENTO DE CERTIFICADOS,  CERTIFICADO : " + A345CertificadoSubject, 0);
 						AV60haymensaje = true;
-						if (true) break;
+						break;
 					}
 					pr_default.close(2);
 					// A notice is sent only when a check produced at least one line.
@@ -245,7 +242,7 @@ namespace GeneXus.Programs {
 						A285MailMensajeFechaHoraEnvio = P00BB6_A285MailMensajeFechaHoraEnvio[0];
 						A282MailMensajeId = P00BB6_A282MailMensajeId[0];
 						AV71GXLvl75 = 1;
-						if (true) break;
+						break;
 					}
 					pr_default.close(4);
 					if ( AV71GXLvl75 == 0 )
@@ -275,7 +272,7 @@ namespace GeneXus.Programs {
 						A286MailMensajeFechaHoraRecepcion = P00BB7_A286MailMensajeFechaHoraRecepcion[0];
 						A282MailMensajeId = P00BB7_A282MailMensajeId[0];
 						AV72GXLvl92 = 1;
-						if (true) break;
+						break;
 					}
 					pr_default.close(5);
 					if ( AV72GXLvl92 == 0 )
@@ -327,7 +324,7 @@ namespace GeneXus.Programs {
 						A416CotizacionFecha = P00BB8_A416CotizacionFecha[0];
 						A415CotizacionMoneda = P00BB8_A415CotizacionMoneda[0];
 						AV73GXLvl123 = 1;
-						if (true) break;
+						break;
 					}
 					pr_default.close(6);
 					if ( AV73GXLvl123 == 0 )
@@ -513,8 +510,6 @@ namespace GeneXus.Programs {
 			);
 			// Gx_date is only set here, so every check and notice in the run uses the same day
 			// even if the job runs past midnight.
-			Gx_date = DateTimeUtil.Today( context);
-			/* GeneXus formulas. */
 			Gx_date = DateTimeUtil.Today( context);
 			context.Gx_err = 0;
 		}

@@ -94,7 +94,7 @@ public class chequeoreportes365diasv2 : GXProcedure {
 			A171EmpresaComienzoFacturacion = P00BC2_A171EmpresaComienzoFacturacion[0] ;
 			AV16EmpresaComienzoFacturacion = A171EmpresaComienzoFacturacion;
 			/* Exiting from a For First loop. */
-			if (true) break;
+			break;
 		}
 		pr_default.close(0);
 		// Only dates from 3 to 365 days before the server date are reviewed. For example, a server
@@ -132,7 +132,7 @@ public class chequeoreportes365diasv2 : GXProcedure {
 					}
 					new prcdebugfile(context ).execute(  AV21Pgmname,  context.localUtil.DToC( AV14resumenPendienteFecha, 2, "/")+" "+AV13ResumenHistoricoEstado) ;
 					/* Exiting from a For First loop. */
-					if (true) break;
+					break;
 				}
 				pr_default.close(1);
 				// AR and DR count as accepted only after the stored web service reply is checked
@@ -234,7 +234,6 @@ public class chequeoreportes365diasv2 : GXProcedure {
             }
          );
          // The program name tags every debug log entry.
-         AV21Pgmname = "ChequeoReportes365diasV2";
          AV21Pgmname = "ChequeoReportes365diasV2";
          context.Gx_err = 0;
 	}

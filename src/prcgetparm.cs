@@ -37,7 +37,7 @@ public class prcgetparm : GXProcedure {
 			A701ParametroValor = P00BD2_A701ParametroValor[0] ;
 			AV9ParametroValor = A701ParametroValor;
 			/* Exiting from a For First loop. */
-			if (true) break;
+			break;
 		}
 		pr_default.close(0);
 		cleanup();
