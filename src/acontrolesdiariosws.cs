@@ -128,7 +128,7 @@ namespace GeneXus.Programs {
 					A553Activo = P00BB2_A553Activo[0];
 					n553Activo = P00BB2_n553Activo[0];
 					Console.WriteLine("En empresa " + StringUtil.Str( A169EmpresaRUC, 12, 0));
-					// S11145 reads the company RUC, name and Activo from these copies, not from
+					// MandarMensaje reads the company RUC, name and Activo from these copies, not from
 					// the cursor fields.
 					AV61EmpresaRUC = A169EmpresaRUC;
 					AV62EmpresaRazonSocial = A170EmpresaRazonSocial;
@@ -183,7 +183,7 @@ namespace GeneXus.Programs {
 					if (AV60haymensaje)
 					{
 						AV53mensajeTipo = "CERTIFICADOS";
-						S11145 ();
+						MandarMensaje ();
 						// If the routine asks to return, the company cursor is closed and the job
 						// stops. Remaining companies are not checked.
 						if (returnInSub)
@@ -221,7 +221,7 @@ namespace GeneXus.Programs {
 					if (AV60haymensaje)
 					{
 						AV53mensajeTipo = "RECHAZOS";
-						S11145 ();
+						MandarMensaje ();
 						if (returnInSub)
 						{
 							pr_default.close(0);
@@ -233,7 +233,7 @@ namespace GeneXus.Programs {
 					AV60haymensaje = false;
 					// The flag records only whether any row exists. The finding is the absence of
 					// mail, so the line is added when the cursor returns nothing.
-					AV71GXLvl75 = 0;
+					AV71hayMailEnviado = 0;
 					/* Using cursor P00BB6 */
 					pr_default.execute(4, new Object[] {A1EmpresaId, Gx_date});
 					while ( (pr_default.getStatus(4) != 101) )
@@ -241,11 +241,11 @@ namespace GeneXus.Programs {
 						A287MailMensajeEntradaSalida = P00BB6_A287MailMensajeEntradaSalida[0];
 						A285MailMensajeFechaHoraEnvio = P00BB6_A285MailMensajeFechaHoraEnvio[0];
 						A282MailMensajeId = P00BB6_A282MailMensajeId[0];
-						AV71GXLvl75 = 1;
+						AV71hayMailEnviado = 1;
 						break;
 					}
 					pr_default.close(4);
-					if ( AV71GXLvl75 == 0 )
+					if ( AV71hayMailEnviado == 0 )
 					{
 						AV26mensaje.Add("La empresa no envia E-Mail desde hace mas de un mes", 0);
 						AV60haymensaje = true;
@@ -253,7 +253,7 @@ namespace GeneXus.Programs {
 					if (AV60haymensaje)
 					{
 						AV53mensajeTipo = "MAIL";
-						S11145 ();
+						MandarMensaje ();
 						if (returnInSub)
 						{
 							pr_default.close(0);
@@ -263,7 +263,7 @@ namespace GeneXus.Programs {
 					}
 					AV26mensaje.Clear();
 					AV60haymensaje = false;
-					AV72GXLvl92 = 0;
+					AV72hayMailRecibido = 0;
 					/* Using cursor P00BB7 */
 					pr_default.execute(5, new Object[] {A1EmpresaId, Gx_date});
 					while ( (pr_default.getStatus(5) != 101) )
@@ -271,11 +271,11 @@ namespace GeneXus.Programs {
 						A287MailMensajeEntradaSalida = P00BB7_A287MailMensajeEntradaSalida[0];
 						A286MailMensajeFechaHoraRecepcion = P00BB7_A286MailMensajeFechaHoraRecepcion[0];
 						A282MailMensajeId = P00BB7_A282MailMensajeId[0];
-						AV72GXLvl92 = 1;
+						AV72hayMailRecibido = 1;
 						break;
 					}
 					pr_default.close(5);
-					if ( AV72GXLvl92 == 0 )
+					if ( AV72hayMailRecibido == 0 )
 					{
 						AV26mensaje.Add("La empresa no recibe E-Mail desde hace mas de un mes", 0);
 						AV60haymensaje = true;
@@ -284,7 +284,7 @@ namespace GeneXus.Programs {
 					if (AV60haymensaje)
 					{
 						AV53mensajeTipo = "MAIL";
-						S11145 ();
+						MandarMensaje ();
 						if (returnInSub)
 						{
 							pr_default.close(0);
@@ -306,7 +306,7 @@ namespace GeneXus.Programs {
 					if (AV60haymensaje)
 					{
 						AV53mensajeTipo = "REPORTES";
-						S11145 ();
+						MandarMensaje ();
 						if (returnInSub)
 						{
 							pr_default.close(0);
@@ -316,18 +316,18 @@ namespace GeneXus.Programs {
 					}
 					AV26mensaje.Clear();
 					AV60haymensaje = false;
-					AV73GXLvl123 = 0;
+					AV73hayCotizacion = 0;
 					/* Using cursor P00BB8 */
 					pr_default.execute(6, new Object[] {Gx_date});
 					while ( (pr_default.getStatus(6) != 101) )
 					{
 						A416CotizacionFecha = P00BB8_A416CotizacionFecha[0];
 						A415CotizacionMoneda = P00BB8_A415CotizacionMoneda[0];
-						AV73GXLvl123 = 1;
+						AV73hayCotizacion = 1;
 						break;
 					}
 					pr_default.close(6);
-					if ( AV73GXLvl123 == 0 )
+					if ( AV73hayCotizacion == 0 )
 					{
 						AV26mensaje.Add("Hace mas de 5 dìas no se actualiza la cotizaciòn", 0);
 						AV60haymensaje = true;
@@ -335,7 +335,7 @@ namespace GeneXus.Programs {
 					if (AV60haymensaje)
 					{
 						AV53mensajeTipo = "COTICIONES";
-						S11145 ();
+						MandarMensaje ();
 						if (returnInSub)
 						{
 							pr_default.close(0);
@@ -361,7 +361,7 @@ namespace GeneXus.Programs {
 			/// under AV53mensajeTipo. Entries "A" and "B" give "A" NL "B" NL. An empty list sends
 			/// empty text.
 			/// </summary>
-			protected void S11145( )
+			protected void MandarMensaje( )
 			{
 				/* 'MANDAR MAIL' Routine */
 				AV34unicoMail = 1;
@@ -520,9 +520,9 @@ namespace GeneXus.Programs {
 		private short A348CertificadoActivo ;
 		private short A488CertificadoEmpresa ;
 		private short A310FEFacturaEsExterna ;
-		private short AV71GXLvl75 ;
-		private short AV72GXLvl92 ;
-		private short AV73GXLvl123 ;
+		private short AV71hayMailEnviado ;
+		private short AV72hayMailRecibido ;
+		private short AV73hayCotizacion ;
 		private long A1EmpresaId ;
 		private long A169EmpresaRUC ;
 		private long AV61EmpresaRUC ;
